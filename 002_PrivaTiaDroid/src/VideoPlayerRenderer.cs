@@ -13,6 +13,7 @@ using Com.Google.Android.Exoplayer2.Source;
 using Com.Google.Android.Exoplayer2.Extractor.Ts;
 using Com.Google.Android.Exoplayer2.Extractor;
 
+[assembly: ExportRenderer(typeof(VideoPlayer), typeof(PrivaTia.Droid.VideoPlayerRenderer))]
 namespace PrivaTia.Droid
 {
     [Obsolete]
