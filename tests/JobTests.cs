@@ -115,7 +115,8 @@ namespace PrivaTia.Tests
             Assert.True(player.Released);
 
             // A later size change reaches only the new app's renderer, and a later tick of the
-            // closed app's player view would fail on the released player if it still arrived.
+            // closed app's VideoPlayer would fail on the released player if it still reached the
+            // renderer.
             var (open, _) = Launch();
             open.Run("size 800 400");
             WaitForTick();
