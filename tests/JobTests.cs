@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using System.Threading;
 using Android.OS;
 using AndroidPhone;
@@ -104,14 +105,22 @@ namespace PrivaTia.Tests
             Assert.Equal(AspectRatioFrameLayout.ResizeModeFill, phone.PlayerView.ResizeMode);
         }
 
+        // Launches the app and backs out of it. Only the player, its view and a weak reference to
+        // the VideoPlayer come back, so nothing here holds the closed app.
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        static (SimpleExoPlayer Player, SimpleExoPlayerView View, WeakReference VideoPlayer) LaunchAndQuit()
+        {
+            var phone = new Phone(TextWriter.Null);
+            phone.Launch();
+            var videoPlayer = new WeakReference(((IElementController)Xamarin.Forms.Application.Current.MainPage).Descendants().OfType<VideoPlayer>().Single());
+            Assert.False(phone.Run("quit"));
+            return (phone.Player, phone.PlayerView, videoPlayer);
+        }
+
         [Fact]
         public void DestroyReleasesThePlayerAndDetachesTheRenderer()
         {
-            var (closed, _) = Launch();
-            var player = closed.Player;
-            var view = closed.PlayerView;
-
-            Assert.False(closed.Run("quit"));
+            var (player, view, closedVideoPlayer) = LaunchAndQuit();
             Assert.True(player.Released);
 
             // A later size change reaches only the new app's renderer, and a later tick of the
@@ -122,6 +131,13 @@ namespace PrivaTia.Tests
             WaitForTick();
             Assert.Equal(AspectRatioFrameLayout.ResizeModeFill, open.PlayerView.ResizeMode);
             Assert.Equal(AspectRatioFrameLayout.ResizeModeFixedWidth, view.ResizeMode);
+
+            // Once relaunched, neither the closed VideoPlayer's timer nor its page's handler on the
+            // static App.IsSuspended keeps the closed VideoPlayer alive.
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            GC.Collect();
+            Assert.False(closedVideoPlayer.IsAlive);
         }
     }
 }

@@ -14,6 +14,9 @@ namespace PrivaTia
         {
             InitializeComponent();
 
+            // The event is static: drop the handlers of an earlier App's page before this one's
+            // page subscribes, so a relaunch neither keeps the old page nor reloads its player.
+            IsSuspended = null;
             MainPage = new MainPage();
         }
 

@@ -23,9 +23,12 @@ namespace PrivaTia
 
         public VideoPlayer()
         {
-            // Returning true repeats the tick every second for as long as the timer lives.
+            // Returning true repeats the tick every second for as long as this view lives; the
+            // timer holds the view weakly, so a discarded view is collected and its timer stops.
+            var view = new WeakReference<VideoPlayer>(this);
             Device.StartTimer(TimeSpan.FromMilliseconds(1000), () => {
-                Update?.Invoke(this, EventArgs.Empty);
+                if (!view.TryGetTarget(out var player)) return false;
+                player.Update?.Invoke(player, EventArgs.Empty);
                 return true;
             });
         }
