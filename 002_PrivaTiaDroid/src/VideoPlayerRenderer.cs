@@ -59,9 +59,9 @@ namespace PrivaTia.Droid
         private void OrientationChanged_Event(object sender, EventArgs e)
         {
             // The sender carries the orientation as a bool, and the cast throws for anything else.
-            // Horizontal keeps the full width; otherwise the picture fills the view.
-            var horizontal = (bool)sender;
-            _playerView.SetResizeMode(horizontal ? AspectRatioFrameLayout.ResizeModeFixedWidth : AspectRatioFrameLayout.ResizeModeFill);
+            // Portrait keeps the full width; otherwise the picture fills the view.
+            var portrait = (bool)sender;
+            _playerView.SetResizeMode(portrait ? AspectRatioFrameLayout.ResizeModeFixedWidth : AspectRatioFrameLayout.ResizeModeFill);
         }
 
         private void Update(object sender, EventArgs e)
