@@ -66,9 +66,8 @@ namespace PrivaTia.Droid
 
         private void Update(object sender, EventArgs e)
         {
-            var videoPlaylist = Element as VideoPlayer;
             // Reports true only in the ready state; idle, buffering and ended all report false.
-            videoPlaylist.UpdatePlayer(_player.PlaybackState == IPlayer.StateReady);
+            Element.UpdatePlayer(_player.PlaybackState == IPlayer.StateReady);
         }
 
         private void ReloadPlayer(object sender, EventArgs e)
@@ -97,7 +96,7 @@ namespace PrivaTia.Droid
 
         private void Prepare()
         {
-            var url = string.IsNullOrEmpty((Element as VideoPlayer).SourceUrl) ? "http://test.com" : (Element as VideoPlayer).SourceUrl;
+            var url = string.IsNullOrEmpty(Element.SourceUrl) ? "http://test.com" : Element.SourceUrl;
 
             Android.Net.Uri videoUri = Android.Net.Uri.Parse(url);
             
@@ -113,15 +112,13 @@ namespace PrivaTia.Droid
         private ExtractorMediaSource DefaultMediaSource(Android.Net.Uri Source)
         {
             var dataSourceFactory = new DefaultDataSourceFactory(global::Android.App.Application.Context, null, new DefaultHttpDataSourceFactory("Player"));
-            var mediaSource = new ExtractorMediaSource(Source, dataSourceFactory, new DefaultExtractorsFactory(), new Handler(), null);
-            return mediaSource;
+            return new ExtractorMediaSource(Source, dataSourceFactory, new DefaultExtractorsFactory(), new Handler(), null);
         }
 
         private HlsMediaSource HlsDefaultMediaSource(Android.Net.Uri Source)
         {
             var dataSourceFactory = new DefaultDataSourceFactory(global::Android.App.Application.Context, null, new DefaultHttpDataSourceFactory("Player"));
-            var mediaSource = new HlsMediaSource(Source, dataSourceFactory, new Handler(), null);
-            return mediaSource;
+            return new HlsMediaSource(Source, dataSourceFactory, new Handler(), null);
         }
 
         protected override void Dispose(bool disposing)
