@@ -12,12 +12,12 @@ namespace PrivaTia
 
             // Sender is the boxed IsPlaying flag; the spinner shows and runs only while not
             // playing.
-            VPLayer.UpdatePlayerRequest += (s, e) => { loading.IsVisible = loading.IsRunning = !(bool)s; };
+            videoPlayer.UpdatePlayerRequest += (s, e) => { loading.IsVisible = loading.IsRunning = !(bool)s; };
 
             App.IsSuspended += (s, e) =>
             {
                 // Reload only on resume (false), not on sleep.
-                if (!(bool)s) VPLayer.Reload();
+                if (!(bool)s) videoPlayer.Reload();
             };
         }
 
