@@ -36,7 +36,7 @@ namespace AndroidPhone
         /// </summary>
         public void Launch()
         {
-            var launcher = Assembly.Load("PrivaTia.Android").GetTypes()
+            var launcher = Assembly.Load("PrivaTia.Droid").GetTypes()
                 .Single(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
             _main.Send(() =>
             {
